@@ -1,8 +1,6 @@
-using com.ootii.Messages;
 using Syrevia.Utility;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Scripts.Audio;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using Scripts.Audio;
 using Scripts.Network;
 using Sfs2X.Requests;
 using UnityEngine;
@@ -738,7 +737,7 @@ namespace Syrevia
 		/// Highlights the provider tab and lets each card entry show or hide itself for that
 		/// provider. An unknown provider selects tab 0.
 		/// </summary>
-		void OnDoiTheChangeTab(string provider)
+		public void OnDoiTheChangeTab(string provider)
 		{
 			int idx = 0;
 			switch (provider) {

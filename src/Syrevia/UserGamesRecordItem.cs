@@ -1,12 +1,9 @@
-using com.ootii.Messages;
 using Syrevia.Utility;
 using Sfs2X.Entities.Data;
-using Scripts.Audio;
 using Sfs2X.Core;
 using Sfs2X.Entities;
 using Sfs2X.Requests;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 namespace Syrevia
