@@ -151,11 +151,8 @@ namespace UnityEngine
 		{
 			if (typeof(T) == typeof(GameObject))
 			{
-				if (!prefabs.TryGetValue(path, out Func<GameObject> build))
-					return null;
-				GameObject go = build();
-				go.build = build;
-				return go as T;
+				// The prefab itself is only a handle: Instantiate builds each copy.
+				return prefabs.TryGetValue(path, out Func<GameObject> build) ? new GameObject(path) { build = build } as T : null;
 			}
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
 			if (!File.Exists(file))
