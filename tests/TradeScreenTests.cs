@@ -130,11 +130,15 @@ public class TradeScreenTests
 	}
 
 	[Fact]
-	public void Show_RewardServiceError_ShowsTheErrorAndNoCards()
+	public void Show_RewardServiceError_ShowsTheErrorAndReopeningLoadsAgain()
 	{
-		Open("an", data => data.Remove("cards"));
+		JsonNode cards = null;
+		Open("an", data => { cards = data["cards"]; data.Remove("cards"); });
 		Assert.Contains("Có lỗi trong quá trình giao dịch. Mời bạn thử lại sau!!!", Screen());
 		Assert.Equal(0, screen.cntDoiThe_CardListHolder.transform.childCount);
+		server.Data["cards"] = cards;
+		screen.Show();
+		Assert.Equal(4, screen.cntDoiThe_CardListHolder.transform.childCount);
 	}
 
 	[Fact]

@@ -75,8 +75,8 @@ namespace Syrevia
 		private JSONNode _data;
 		private double minTradeCash;
 		/// <summary>
-		/// Set after the product and card lists have been bound once, so reopening the screen does
-		/// not download them again.
+		/// Set once the product and card lists have been bound, so reopening the screen does not
+		/// download them again. A failed download clears it, so reopening tries again.
 		/// </summary>
 		private bool isLoaded;
 
@@ -541,6 +541,7 @@ namespace Syrevia
                 if (!isLoaded)
                 {
                     Waiting.Start();
+                    isLoaded = true;
                     // Products are bound before cards. BindProduct does not wait for its item
                     // coroutines, so product rows may still be appearing after this step ends.
                     yield return StartCoroutine(BindProduct());
@@ -548,7 +549,6 @@ namespace Syrevia
                     Waiting.Stop();
                 }
 
-                isLoaded = true;
                 OnTabChange(0);
             }
             else
@@ -637,6 +637,7 @@ namespace Syrevia
 
 				Debug.Log(www.error);
 				Waiting.Stop();
+				isLoaded = false;
 				yield break;
 			}
 			else
@@ -696,6 +697,7 @@ namespace Syrevia
                 ModalPanel.Instance().Show("Có lỗi trong quá trình giao dịch. Mời bạn thử lại sau!!!");
                 Debug.Log(www.error);
                 Waiting.Stop();
+                isLoaded = false;
                 yield break;
             }
             else

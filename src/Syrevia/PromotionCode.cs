@@ -14,9 +14,6 @@ namespace Syrevia
         public static string LOGIN_DAILY_3 = "DRATANIX-GAME-PROM-LOGIN-DAILY-3DAYS";
         public static string LOGIN_DAILY_7 = "DRATANIX-GAME-PROM-LOGIN-DAILY-7DAYS";
         public static string LOGIN_DAILY_15 = "DRATANIX-GAME-PROM-LOGIN-DAILY-15DAYS";
-        /// <summary>
-        /// This has the same value as LOGIN_DAILY_15, so the two cannot be told apart.
-        /// </summary>
-        public static string LOGIN_DAILY_30 = "DRATANIX-GAME-PROM-LOGIN-DAILY-15DAYS";
+        public static string LOGIN_DAILY_30 = "DRATANIX-GAME-PROM-LOGIN-DAILY-30DAYS";
     }
 }
