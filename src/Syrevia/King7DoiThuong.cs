@@ -250,15 +250,15 @@ namespace Syrevia
 
 				if("Trade".Equals(actionType))
 				{
-					TradeCardRespone(pars);
+					TradeCardResponse(pars);
 				}
 				else if("TradeList".Equals(actionType))
 				{
-					TradeListRespone(pars);
+					TradeListResponse(pars);
 				}
 				else if("Trade_Product".Equals(actionType))
 				{
-					TradeProductRespone(pars);
+					TradeProductResponse(pars);
 				}
 
 				break;
@@ -299,7 +299,7 @@ namespace Syrevia
 			}
 		}
 
-		private void TradeCardRespone(ISFSObject pars)
+		private void TradeCardResponse(ISFSObject pars)
 		{
 			bool _status = pars.GetBool("status");
 			if (!_status)
@@ -383,7 +383,7 @@ namespace Syrevia
 			}
 		}
 
-		private void TradeProductRespone(ISFSObject pars)
+		private void TradeProductResponse(ISFSObject pars)
 		{
 			bool _status = pars.GetBool("status");
 			if (!_status)
@@ -453,7 +453,7 @@ namespace Syrevia
 			}
 		}
 
-		private void TradeListRespone(ISFSObject pars)
+		private void TradeListResponse(ISFSObject pars)
 		{
 			bool _status = pars.GetBool("status");
 			if (!_status)
